@@ -84,9 +84,8 @@ public class MenuManager : UIManager
     public void getMaxLevel()
     {
         UnityEngine.Debug.Log("获取最大等级");
-        // The check is strictly greater than 1000. A balance of exactly 1000 opens the
-        // get-crystals screen instead of buying the max level.
-        if (CrystalsManager.GetCrystalsCount() > 1000)
+        // The price shown is 1000, so a balance of exactly 1000 buys the max level.
+        if (CrystalsManager.GetCrystalsCount() >= 1000)
         {
             CrystalsManager.ChangeCrystalsCount(-1000);
             // The armory selection and the exp shop are refreshed after the experience jump so
@@ -110,6 +109,7 @@ public class MenuManager : UIManager
 
     void toastText(object str)
     {
+        YAdsController.ShowToast1(str.ToString());
     }
 
     void OnShowText(Transform parent)

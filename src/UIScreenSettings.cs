@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class UIScreenSettings : UIScreen
+{
+    public GameObject signInButton;
+
+    public void ShowSignInButton(bool show)
+    {
+        signInButton.SetActive(show);
+    }
+}

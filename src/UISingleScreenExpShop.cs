@@ -1,0 +1,13 @@
+using Stores;
+using UnityEngine.UI;
+
+public class UISingleScreenExpShop : UISingleScreenBase
+{
+    public Text levelText;
+
+    // Shows the player's level again.
+    public static void ReinitializePanel()
+    {
+        FindObjectOfType<UISingleScreenExpShop>().levelText.text = ExperienceVisualizer.GetLevel(CrystalsManager.GetExperienceCount()).ToString();
+    }
+}

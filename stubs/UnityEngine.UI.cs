@@ -1,0 +1,24 @@
+// Stand-in for Unity's UI: only the members that src/ and host/ call.
+using System;
+
+namespace UnityEngine.UI;
+
+public class Text : Component
+{
+    public string text;
+}
+
+public class Image : Component { }
+
+public class Button : Component
+{
+    public readonly ButtonClickedEvent onClick = new ButtonClickedEvent();
+}
+
+public class ButtonClickedEvent
+{
+    Action listeners;
+
+    public void AddListener(Action call) => listeners += call;
+    public void Invoke() => listeners?.Invoke();
+}
