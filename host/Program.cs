@@ -1,4 +1,4 @@
-// The start: does the engine's part. It builds the menu scene, starts MenuManager, runs frames and passes typed input.
+// The start: does the engine's part. Builds the menu scene, starts MenuManager, runs frames, passes typed input.
 using System;
 using Stores;
 using UnityEngine;
@@ -24,7 +24,7 @@ public static class Program
         if (!quit) Application.Quit();
     }
 
-    // Unloads the earlier scene, builds the menu scene as the inspector sets it, activates it and runs a second of frames.
+    // Unloads the earlier scene, builds this one as the inspector sets it, starts it and runs a second of frames.
     public static MenuManager BuildScene()
     {
         foreach (GameObject old in GameObject.FindObjectsOfType<GameObject>()) GameObject.Destroy(old);
@@ -58,14 +58,15 @@ public static class Program
         settings.gameObject.SetActive(false);
         login.gameObject.SetActive(false);
 
-        menu.getCrystalsPanel = Panel<UISingleScreenBase>("ShopsUI/GetCrystalsUI");
-        UISingleScreenExpShop expShop = Panel<UISingleScreenExpShop>("ShopsUI/GetExpUi");
+        UISingleScreenExpShop expShop = Add<UISingleScreenExpShop>("ShopsUI/GetExpUi");
         expShop.levelText = Add<Text>("ShopsUI/GetExpUi/AdaptivePanel/Content/LevelText");
         menu.getExpPanel = expShop;
-        menu.myClientDepricatedPanel = Panel<UISingleScreenBase>("DialogsUI/ClientDepricatedUI");
-        menu.serverDepricatedPanel = Panel<UISingleScreenBase>("DialogsUI/ServerDepricatedUI");
-        menu.exitDialogPanel = Panel<UISingleScreenBase>("DialogsUI/ExitDialogUI");
-        menu.updateDialogPanel = Panel<UISingleScreenBase>("DialogsUI/UpdateDialogUI");
+        menu.getCrystalsPanel = Add<UISingleScreenBase>("ShopsUI/GetCrystalsUI");
+        menu.myClientDepricatedPanel = Add<UISingleScreenBase>("DialogsUI/ClientDepricatedUI");
+        menu.serverDepricatedPanel = Add<UISingleScreenBase>("DialogsUI/ServerDepricatedUI");
+        menu.exitDialogPanel = Add<UISingleScreenBase>("DialogsUI/ExitDialogUI");
+        menu.updateDialogPanel = Add<UISingleScreenBase>("DialogsUI/UpdateDialogUI");
+        foreach (UISingleScreenBase panel in root.GetComponentsInChildren<UISingleScreenBase>()) panel.gameObject.SetActive(false);
         Add<ArmoryManager>("ArmoryUI").levelText = Add<Text>("ArmoryUI/LevelText");
 
         go.SetActive(true);
@@ -91,19 +92,12 @@ public static class Program
 
     static T Add<T>(string path) where T : Component, new() => Node(path).AddComponent<T>();
 
-    static T Panel<T>(string path) where T : UISingleScreenBase, new()
-    {
-        T panel = Add<T>(path);
-        panel.gameObject.SetActive(false);
-        return panel;
-    }
-
     public static void Frames(int count)
     {
         for (int i = 0; i < count; i++) MonoBehaviour.RunFrame();
     }
 
-    // OBJECT METHOD [ARG] sends a message, click OBJECT clicks its button, escape holds Escape for a frame; then a second of frames.
+    // One input line, then a second of frames.
     public static void Run(string line)
     {
         string[] words = line.Split(' ', 3);

@@ -14,7 +14,6 @@ public class ArmoryManager : MonoBehaviour
 
     public Text levelText;
 
-    // Shows the selected item again with the player's level.
     public void ReselectItem()
     {
         levelText.text = ExperienceVisualizer.GetLevel(CrystalsManager.GetExperienceCount()).ToString();

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class GooglePGSHelper
 {
-    // What to do once a sign-in succeeds.
+    // Carried out at the next sign-in that succeeds.
     public static bool ShowLeaderboardAfterLogin;
     public static bool SaveAfterLogin;
 

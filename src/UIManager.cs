@@ -6,7 +6,6 @@ public abstract class UIManager : MonoBehaviour
 {
     public UIScreen[] uiScreens;
     public UIScreen.UIScreenType defaultScreen = UIScreen.UIScreenType.MenuMainUI;
-    // Open single screens, oldest first.
     public List<UISingleScreenBase> singleScreens = new List<UISingleScreenBase>();
     public UIScreen activeUiScreen;
 

@@ -5,7 +5,6 @@ public class UISingleScreenExpShop : UISingleScreenBase
 {
     public Text levelText;
 
-    // Shows the player's level again.
     public static void ReinitializePanel()
     {
         FindObjectOfType<UISingleScreenExpShop>().levelText.text = ExperienceVisualizer.GetLevel(CrystalsManager.GetExperienceCount()).ToString();

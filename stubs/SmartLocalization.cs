@@ -2,28 +2,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
-namespace SmartLocalization
+namespace SmartLocalization;
+
+public class LanguageManager
 {
-    public class LanguageManager
-    {
-        public static readonly LanguageManager Instance = new LanguageManager();
-        readonly Dictionary<string, string> values = new Dictionary<string, string>();
+    public static readonly LanguageManager Instance = new LanguageManager();
+    readonly Dictionary<string, string> values = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Language.txt"))
+        .Select(line => line.Split('=', 2)).ToDictionary(pair => pair[0], pair => pair[1]);
 
-        LanguageManager()
-        {
-            string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Language.txt"));
-            for (int i = 0; i < lines.Length; i++)
-            {
-                string[] pair = lines[i].Split('=', 2);
-                values[pair[0]] = pair[1];
-            }
-        }
-
-        // Null for an unknown key.
-        public string GetTextValue(string key)
-        {
-            return values.GetValueOrDefault(key);
-        }
-    }
+    // Null for an unknown key.
+    public string GetTextValue(string key) => values.GetValueOrDefault(key);
 }

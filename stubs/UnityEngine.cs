@@ -3,32 +3,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine;
 
 public class Object
 {
-    public static T FindObjectOfType<T>() where T : Object
-    {
-        T[] found = FindObjectsOfType<T>();
-        return found.Length > 0 ? found[0] : null;
-    }
+    public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
 
-    // Every object of the scene, active or not.
-    public static T[] FindObjectsOfType<T>() where T : Object
-    {
-        List<T> found = new List<T>();
-        foreach (GameObject go in GameObject.scene)
-        {
-            if (go is T t) found.Add(t);
-            foreach (Component component in go.components)
-            {
-                if (component is T c) found.Add(c);
-            }
-        }
-        return found.ToArray();
-    }
+    // Active or not.
+    public static T[] FindObjectsOfType<T>() where T : Object => GameObject.scene.SelectMany(go => go.components.Prepend<Object>(go)).OfType<T>().ToArray();
 
     public static void Destroy(GameObject go)
     {
@@ -47,7 +32,7 @@ public class GameObject : Object
     public bool activeSelf { get; private set; } = true;
     public readonly Transform transform;
 
-    public GameObject(string name = "New Game Object")
+    public GameObject(string name = null)
     {
         this.name = name;
         transform = AddComponent<Transform>();
@@ -73,26 +58,20 @@ public class GameObject : Object
         return component;
     }
 
-    public T GetComponent<T>() where T : Component => components.Find(c => c is T) as T;
+    public T GetComponent<T>() where T : Component => components.OfType<T>().FirstOrDefault();
 
     public static GameObject Find(string name) => scene.Find(go => go.name == name && go.activeInHierarchy);
 
-    public void SendMessage(string methodName, object value = null)
-    {
-        if (!Send(methodName, value)) Debug.Log("SendMessage " + methodName + " has no receiver!");
-    }
+    public void SendMessage(string methodName, object value = null) => Send(methodName, value);
 
-    // OnEnable also sends Awake on the first activation.
-    internal bool Send(string methodName, object value = null)
+    // OnEnable sends Awake first, once.
+    internal void Send(string methodName, object value = null)
     {
-        bool received = false;
-        foreach (Component component in components)
+        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
         {
-            if (!(component is MonoBehaviour behaviour)) continue;
             if (methodName == "OnEnable") behaviour.Enable();
-            else if (behaviour.Call(methodName, value)) received = true;
+            else behaviour.Call(methodName, value);
         }
-        return received;
     }
 }
 
@@ -104,61 +83,27 @@ public class Component : Object
 
     public T GetComponent<T>() where T : Component => gameObject.GetComponent<T>();
 
-    public T[] GetComponentsInChildren<T>() where T : Component
-    {
-        List<T> found = new List<T>();
-        foreach (T component in FindObjectsOfType<T>())
-        {
-            for (Transform t = component.transform; t != null; t = t.parent)
-            {
-                if (t == transform)
-                {
-                    found.Add(component);
-                    break;
-                }
-            }
-        }
-        return found.ToArray();
-    }
+    public T[] GetComponentsInChildren<T>() where T : Component => FindObjectsOfType<T>().Where(c => c.HasAncestor(transform)).ToArray();
 
-    public T GetComponentInParent<T>() where T : Component
-    {
-        Transform t = transform;
-        while (t != null && t.GetComponent<T>() == null) t = t.parent;
-        return t?.GetComponent<T>();
-    }
+    bool HasAncestor(Transform ancestor) => transform == ancestor || transform.parent != null && transform.parent.HasAncestor(ancestor);
+
+    public T GetComponentInParent<T>() where T : Component => GetComponent<T>() ?? transform.parent?.GetComponentInParent<T>();
 }
 
 public class Transform : Component
 {
     readonly List<Transform> children = new List<Transform>();
     Transform parentTransform;
-    public Vector3 localScale = new Vector3(1, 1, 1);
+    public Vector3 localScale;
 
-    public Transform parent
-    {
-        get => parentTransform;
-        set
-        {
-            parentTransform = value;
-            value.children.Add(this);
-        }
-    }
+    public Transform parent { get => parentTransform; set => (parentTransform = value).children.Add(this); }
 
     public int childCount => children.Count;
 
     public Transform GetChild(int index) => children[index];
 
-    // A path below this transform, inactive children included.
-    public Transform Find(string path)
-    {
-        Transform found = this;
-        foreach (string name in path.Split('/'))
-        {
-            found = found?.children.Find(child => child.name == name);
-        }
-        return found;
-    }
+    // Inactive children too.
+    public Transform Find(string path) => path.Split('/').Aggregate(this, (found, name) => found?.children.Find(child => child.name == name));
 
     public void SetSiblingIndex(int index)
     {
@@ -172,7 +117,7 @@ public class MonoBehaviour : Component
     readonly List<IEnumerator> routines = new List<IEnumerator>();
     bool awoken, started;
 
-    // Runs the routine to its first yield; the frames step it on.
+    // Runs to the first yield; each frame runs a step.
     public void StartCoroutine(IEnumerator routine)
     {
         if (routine.MoveNext()) routines.Add(routine);
@@ -180,18 +125,15 @@ public class MonoBehaviour : Component
 
     public void StopAllCoroutines() => routines.Clear();
 
-    // One frame: each active behaviour gets Start once, Update, then one step of each coroutine started before.
+    // Each active behaviour: Start once, Update, then a step of each earlier coroutine.
     public static void RunFrame()
     {
         foreach (MonoBehaviour behaviour in FindObjectsOfType<MonoBehaviour>())
         {
             if (!behaviour.gameObject.activeInHierarchy) continue;
             IEnumerator[] running = behaviour.routines.ToArray();
-            if (!behaviour.started)
-            {
-                behaviour.started = true;
-                behaviour.Call("Start");
-            }
+            if (!behaviour.started) behaviour.Call("Start");
+            behaviour.started = true;
             behaviour.Call("Update");
             foreach (IEnumerator routine in running)
             {
@@ -202,29 +144,17 @@ public class MonoBehaviour : Component
 
     internal void Enable()
     {
-        if (!awoken)
-        {
-            awoken = true;
-            Call("Awake");
-        }
+        if (!awoken) Call("Awake");
+        awoken = true;
         Call("OnEnable");
     }
 
-    // As in the engine, an exception in a script method is logged and the frame goes on.
-    internal bool Call(string methodName, object value = null)
+    // A string argument is converted to the parameter's type.
+    internal void Call(string methodName, object value = null)
     {
         MethodInfo method = GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-        if (method == null) return false;
-        try
-        {
-            ParameterInfo[] parameters = method.GetParameters();
-            method.Invoke(this, parameters.Length == 0 ? null : new[] { value == null ? null : Convert.ChangeType(value, parameters[0].ParameterType) });
-        }
-        catch (Exception e)
-        {
-            Debug.Log(e.InnerException ?? e);
-        }
-        return true;
+        Type type = method?.GetParameters().FirstOrDefault()?.ParameterType;
+        method?.Invoke(this, type == null ? null : new[] { value == null ? null : Convert.ChangeType(value, type) });
     }
 }
 
@@ -258,38 +188,22 @@ public static class Application
     }
 }
 
-// Kept in PlayerPrefs.txt beside the program, read on first use.
+// Kept in PlayerPrefs.txt beside the program.
 public static class PlayerPrefs
 {
     static readonly string file = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
     static Dictionary<string, int> values;
 
-    static Dictionary<string, int> Values
-    {
-        get
-        {
-            if (values != null) return values;
-            values = new Dictionary<string, int>();
-            foreach (string line in File.Exists(file) ? File.ReadAllLines(file) : new string[0])
-            {
-                string[] pair = line.Split('=');
-                values[pair[0]] = int.Parse(pair[1]);
-            }
-            return values;
-        }
-    }
+    static Dictionary<string, int> Values => values ??= File.Exists(file)
+        ? File.ReadAllLines(file).Select(line => line.Split('=')).ToDictionary(pair => pair[0], pair => int.Parse(pair[1]))
+        : new Dictionary<string, int>();
 
     public static int GetInt(string key, int defaultValue = 0) => Values.GetValueOrDefault(key, defaultValue);
     public static void SetInt(string key, int value) => Values[key] = value;
     public static bool HasKey(string key) => Values.ContainsKey(key);
     public static void DeleteAll() => values = new Dictionary<string, int>();
 
-    public static void Save()
-    {
-        List<string> lines = new List<string>();
-        foreach (KeyValuePair<string, int> pair in Values) lines.Add(pair.Key + "=" + pair.Value);
-        File.WriteAllLines(file, lines);
-    }
+    public static void Save() => File.WriteAllLines(file, Values.Select(pair => pair.Key + "=" + pair.Value));
 }
 
 public static class Debug
@@ -301,8 +215,29 @@ public enum KeyCode { Escape }
 
 public static class Input
 {
-    // The key that the host holds down for this frame.
+    // Held by the host for a frame.
     public static KeyCode? held;
 
     public static bool GetKey(KeyCode key) => held == key;
+}
+
+// Stand-in for the Google Play sign-in and leaderboard service: signing in succeeds only when SOCIAL_USER names the device's account.
+public static class Social
+{
+    public static readonly LocalUser localUser = new LocalUser();
+    public static readonly SocialPlatform Active = new SocialPlatform();
+
+    public static void ShowLeaderboardUI() => Debug.Log("Leaderboard shown to " + Environment.GetEnvironmentVariable("SOCIAL_USER"));
+}
+
+public class SocialPlatform
+{
+    public LocalUser localUser = Social.localUser;
+}
+
+public class LocalUser
+{
+    public bool authenticated;
+
+    public void Authenticate(Action<bool> callback) => callback(authenticated = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("SOCIAL_USER")));
 }
