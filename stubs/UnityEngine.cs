@@ -17,7 +17,7 @@ public class Object
 
     public static void Destroy(GameObject go)
     {
-        if (go.activeInHierarchy) go.Send("OnDisable");
+        if (go.activeInHierarchy) go.SendMessage("OnDisable");
         GameObject.scene.Remove(go);
     }
 
@@ -46,7 +46,11 @@ public class GameObject : Object
     {
         if (value == activeSelf) return;
         activeSelf = value;
-        Send(value ? "OnEnable" : "OnDisable");
+        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
+        {
+            if (value) behaviour.Enable();
+            else behaviour.Call("OnDisable");
+        }
     }
 
     public T AddComponent<T>() where T : Component, new()
@@ -62,16 +66,9 @@ public class GameObject : Object
 
     public static GameObject Find(string name) => scene.Find(go => go.name == name && go.activeInHierarchy);
 
-    public void SendMessage(string methodName, object value = null) => Send(methodName, value);
-
-    // OnEnable sends Awake first, once.
-    internal void Send(string methodName, object value = null)
+    public void SendMessage(string methodName, object value = null)
     {
-        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>())
-        {
-            if (methodName == "OnEnable") behaviour.Enable();
-            else behaviour.Call(methodName, value);
-        }
+        foreach (MonoBehaviour behaviour in components.OfType<MonoBehaviour>()) behaviour.Call(methodName, value);
     }
 }
 
@@ -142,6 +139,7 @@ public class MonoBehaviour : Component
         }
     }
 
+    // Awake first, once.
     internal void Enable()
     {
         if (!awoken) Call("Awake");
