@@ -58,7 +58,7 @@ public class MenuManager : UIManager
     {
         if (instance == null)
         {
-             instance = new MenuManager();
+             instance = new GameObject("MenuManager").AddComponent<MenuManager>();
         }
         return instance;
     }
