@@ -114,7 +114,7 @@ public class MenuManager : UIManager
 
     void OnShowText(Transform parent)
     {
-        Text[] texts = parent.transform.GetComponentsInChildren<Text>();
+        Text[] texts = parent.GetComponentsInChildren<Text>();
         for (int i = 0; i < texts.Length; i++)
         {
             UnityEngine.Debug.Log("字体父对象的名字是：" + texts[i].transform.parent.name + "字体的名字是：" + texts[i].transform.name + "字体是" + texts[i].text);
@@ -158,8 +158,8 @@ public class MenuManager : UIManager
 
         // Turning the EventSystem off and on again makes its disable and enable handlers run. This
         // depends on FindComponents having already found it.
-        EventSystem.gameObject.SetActive(false);
-        EventSystem.gameObject.SetActive(true);
+        EventSystem.SetActive(false);
+        EventSystem.SetActive(true);
 
         Networking.Disconnect();
 

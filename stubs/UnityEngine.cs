@@ -39,7 +39,6 @@ public class GameObject : Object
         scene.Add(this);
     }
 
-    public GameObject gameObject => this;
     public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
     public void SetActive(bool value)
